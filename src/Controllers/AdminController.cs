@@ -76,7 +76,7 @@ namespace laptopDeals.Controllers
             {
                 var pic = Request.Files[i];
                 string picture_name = "image_P_" + id;
-                pic.SaveAs(Server.MapPath("~\\images\\" + picture_name + ".jpg"));
+                pic.SaveAs(Server.MapPath("~/images/" + picture_name + ".jpg"));
 
             }
 

@@ -90,7 +90,7 @@ namespace laptopDeals.Controllers
             for (int i = 0; i < Request.Files.Count; i++)
             {
                 var pic = Request.Files[i];
-                pic.SaveAs(Server.MapPath("~\\images\\Category_" + (id + 1) + ".jpg"));
+                pic.SaveAs(Server.MapPath("~/images/Category_" + (id + 1) + ".jpg"));
             }
             ctx.Categories.InsertOnSubmit(c);
             ctx.SubmitChanges();            
