@@ -2,10 +2,11 @@
 # Builds and starts the site on a fresh database made from e_shop.sql, checks its jobs through HTTP,
 # stops it again and prints "N passed, N failed"; exits non-zero on any failure.
 cd "$(dirname "$0")/.."
-rm -f src/App_Data/e_shop.db
+rm -rf src/App_Data/e_shop.db src/images
 setsid ./start > /tmp/laptopDeals.log 2>&1 &
 trap "kill -- -$!" EXIT
-u=http://127.0.0.1:8080 jar=$(mktemp) pass=0 fail=0
+u=http://127.0.0.1:8080 jar=$(mktemp) pic=$(mktemp) pass=0 fail=0
+echo "picture bytes" > $pic
 for i in $(seq 120); do curl -sf $u/ > /dev/null && break; sleep 1; done
 
 check() { # what, text the page must hold, curl arguments
@@ -31,6 +32,28 @@ check "details of an unknown id say not found" "Product not found" $u/Home/Detai
 check "AddCart stores the order with its total" "quantity 2, total 2000" -d "pid=1&qty=2" $u/Home/AddCart
 check "CartDetail lists the customer's orders" "total 2000" $u/Home/CartDetail
 check "search finds products by name" "MacBook Air" "$u/Home/Search1?search1=Book"
+
+# admin pages
+check "the admin profile links to the admin jobs" "admin@laptopdeals.local.*EditProfile/1.*Category.*Laptops.*Add.*AddCategory.*ViewCustomers" $u/Admin/Admin
+check "the product menu opens" "ViewCustomers" $u/Product/Index
+check "the profile form is filled" 'name="Id" type="hidden" value="1".*value="admin@laptopdeals.local"' $u/Admin/EditProfile/1
+check "saving the admin profile shows the new values" "boss@x, 42" -d "Id=1&username=admin&password=admin&email_address=boss@x&phone_no=42" $u/Admin/Save
+check "a new category is listed" "Lenovo <img" -F cat=Lenovo -F picture=@$pic $u/Product/AddCat
+check "its picture is saved as Category_7.jpg" "picture bytes" $u/images/Category_7.jpg
+check "a renamed category is listed" "updated.*ThinkPad <img" -d "cid=7&name=ThinkPad" $u/Product/SaveCategory
+check "a deleted category is gone" "deleted.*Toshiba <img src=\"/images/Category_6.jpg\"> <a[^<]*</a> <a[^<]*</a></p>$" $u/Product/DeleteCategory/7
+check "a new product is listed" "XPS, 900, Dell" -F name=XPS -F price=900 -F category=Dell -F description=fast -F picture=@$pic $u/Admin/AddProduct
+check "its picture is saved as image_P_2.jpg" "picture bytes" $u/images/image_P_2.jpg
+check "an edited product is listed" "updated.*XPS 13, 950, Dell" -d "pid=2&name=XPS 13&price=950&category=Dell&description=faster" $u/Product/Save
+check "a deleted product is gone" "deleted.*image_P_1.jpg[^<]*<a[^<]*</a> <a[^<]*</a></p>$" $u/Product/Delete/2
+check "customers are listed" "ann, ann@x, 555" $u/Admin/ViewCustomers
+
+# customer pages
+check "the customer page greets the customer" "Welcome, ann.*EditCustomerProfile/2" $u/Customer/customer/2
+check "the customer profile shows the customer" "ann, ann@x, 555" $u/Customer/CustomerProfile
+check "a saved profile shows the new values" "ann, new@x, 777" -d "Id=2&password=pw2&email_address=new@x&phone_no=777" $u/Customer/SaveProfile
+check "logout leads to login" "/home/login" $to $u/Customer/logout
+check "after logout the cart leads to login" "/Home/login" $to $u/Home/CartDetail
 
 echo "$pass passed, $fail failed"
 [ $fail = 0 ]
