@@ -9,6 +9,10 @@ namespace laptopDeals.Controllers
     public class AdminController : Controller
     {
         e_shopDataContext ctx = new e_shopDataContext();
+        protected override void OnAuthorization(AuthorizationContext filterContext)
+        {
+            if ((string)Session["role"] != "Admin") filterContext.Result = RedirectToAction("login", "Home");
+        }
         // GET: Admin
         public ActionResult Index()
         {
@@ -71,15 +75,6 @@ namespace laptopDeals.Controllers
             p.price = price;
             p.category = cat;
             p.description = des;
-            int id = ((from a in ctx.Products select a.pid).Max())+1;
-            for (int i = 0; i < Request.Files.Count; i++)
-            {
-                var pic = Request.Files[i];
-                string picture_name = "image_P_" + id;
-                pic.SaveAs(Server.MapPath("~/images/" + picture_name + ".jpg"));
-
-            }
-
             try
             {
                 ctx.Products.InsertOnSubmit(p);
@@ -87,6 +82,15 @@ namespace laptopDeals.Controllers
             }
             catch (Exception)
             {
+                throw;
+            }
+
+            int id = p.pid;
+            for (int i = 0; i < Request.Files.Count; i++)
+            {
+                var pic = Request.Files[i];
+                string picture_name = "image_P_" + id;
+                pic.SaveAs(Server.MapPath("~/images/" + picture_name + ".jpg"));
 
             }
 

@@ -16,25 +16,25 @@ namespace laptopDeals.Controllers
         }
         public ActionResult customer(user u)
         {
-            var first = (from a in ctx.users where (a.Id == u.Id) select a).First();
+            var first = (from a in ctx.users where (a.Id == u.Id && a.username == (string)Session["username"]) select a).First();
             return View(first);
         }
         [HttpGet]
         public ActionResult CustomerProfile()
         {
-            var data = (from v  in ctx.users where (v.role == "customer") select v).First();
+            var data = (from v  in ctx.users where (v.role == "customer" && v.username == (string)Session["username"]) select v).First();
             return View(data);
            
         }
         public ActionResult EditCustomerProfile(int id)
         {
-            var getInfo = (from x in ctx.users where (x.Id == id) select x).First();
+            var getInfo = (from x in ctx.users where (x.Id == id && x.username == (string)Session["username"]) select x).First();
             return View(getInfo);
         }
         [HttpPost]
         public ActionResult SaveProfile(user b)
         {
-            var data = (from c in ctx.users where c.Id == b.Id select c).First();
+            var data = (from c in ctx.users where c.Id == b.Id && c.username == (string)Session["username"] select c).First();
             data.password = b.password;
             data.email_address = b.email_address;
             data.phone_no = b.phone_no;
@@ -45,6 +45,7 @@ namespace laptopDeals.Controllers
         public ActionResult logout()
         {
             Session["username"] = null;
+            Session["role"] = null;
             return RedirectToAction("login", "home"); 
         }
     }

@@ -60,7 +60,7 @@ namespace laptopDeals.Controllers
             string password= Request["pass"];
             string email = Request["email"];
             string phone = Request["phn"];
-            string role = Request["role"];
+            string role = "customer";
 
             user use = new user();
             use.username = name;
@@ -86,6 +86,7 @@ namespace laptopDeals.Controllers
                 {
                     if (item.password == pass)
                     {
+                        Session["role"] = item.role;
                         if (item.role == "Admin")
                         {
                             return RedirectToAction("Admin","Admin");

@@ -9,6 +9,10 @@ namespace laptopDeals.Controllers
     public class ProductController : Controller
     {
         e_shopDataContext ctx = new e_shopDataContext();
+        protected override void OnAuthorization(AuthorizationContext filterContext)
+        {
+            if ((string)Session["role"] != "Admin") filterContext.Result = RedirectToAction("login", "Home");
+        }
         // GET: Product
         public ActionResult Index()
         {
@@ -85,15 +89,15 @@ namespace laptopDeals.Controllers
             string cat_name = Request["cat"].ToString();            
             Category c = new Category();
             c.name = cat_name;           
-            int id = (from x in ctx.Categories select x.cid).Max();
+            ctx.Categories.InsertOnSubmit(c);
+            ctx.SubmitChanges();
+            int id = c.cid;
             //for uploading image
             for (int i = 0; i < Request.Files.Count; i++)
             {
                 var pic = Request.Files[i];
-                pic.SaveAs(Server.MapPath("~/images/Category_" + (id + 1) + ".jpg"));
+                pic.SaveAs(Server.MapPath("~/images/Category_" + id + ".jpg"));
             }
-            ctx.Categories.InsertOnSubmit(c);
-            ctx.SubmitChanges();            
             return RedirectToAction("Category", "Admin");                     
         }
     }
