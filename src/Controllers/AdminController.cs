@@ -75,15 +75,8 @@ namespace laptopDeals.Controllers
             p.price = price;
             p.category = cat;
             p.description = des;
-            try
-            {
-                ctx.Products.InsertOnSubmit(p);
-                ctx.SubmitChanges();
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            ctx.Products.InsertOnSubmit(p);
+            ctx.SubmitChanges();
 
             int id = p.pid;
             for (int i = 0; i < Request.Files.Count; i++)

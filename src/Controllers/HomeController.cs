@@ -113,7 +113,7 @@ namespace laptopDeals.Controllers
         public ActionResult Details(int id) {
 
             e_shopDataContext ctx = new e_shopDataContext();
-            Product p = new Product();
+            Product p;
             try
             {
                 p = (from a in ctx.Products where a.pid == id select a).First();                
